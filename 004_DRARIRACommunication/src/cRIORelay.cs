@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Diagnostics;
-using Brareto.Communication;
-using Brareto.Communication.Utils;
 
 namespace DRARIRA.Communication
 {
