@@ -21,7 +21,7 @@ namespace DRARIRA.Communication
      * has control of the resources, it must release control before other sources
      * can take over. 
      */
-    [ServiceContract(Namespace="http://fountain-control.example/")]
+    [ServiceContract(Namespace="http://fountaincontrol.example/")]
     public interface ICPQ //Command Priority Queue
     {
         [OperationContract]
