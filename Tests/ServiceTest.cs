@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using DRARIRA.Communication;
@@ -25,6 +26,11 @@ namespace DRARIRA.Tests
             CRio = new UdpClient(new IPEndPoint(Localhost, cRioPort));
             CRio.Client.ReceiveTimeout = 5000;
             Client.ResetThreshold();
+        }
+
+        protected static List<string> L(params string[] names)
+        {
+            return new List<string>(names);
         }
 
         protected void Connect()
