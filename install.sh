@@ -8,3 +8,6 @@ DEBIAN_FRONTEND=noninteractive apt-get install -y mono-runtime mono-devel mono-4
 # e-mail goes to mail.example. Both must stay on this machine.
 grep -q 'fountain-controller.example' /etc/hosts ||
     echo '127.0.0.1 fountain-controller.example mail.example' >> /etc/hosts
+# The Default Pattern Service reads its patterns from Program Files, which is "" under Mono (MONO_IOMAP=all).
+mkdir -p "/Brareto Fountain Control Group/Fountain Control Service/Fountain Patterns"
+cp "$(dirname "$0")/005_DRARIRAPattern/Fountain Patterns/"*.ptrn "/Brareto Fountain Control Group/Fountain Control Service/Fountain Patterns/"

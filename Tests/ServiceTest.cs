@@ -21,9 +21,9 @@ namespace DRARIRA.Tests
         protected readonly CPQClient Client = new CPQClient();
         protected UdpClient CRio;
 
-        protected ServiceTest(int cRioPort = CRioPort)
+        protected ServiceTest()
         {
-            CRio = new UdpClient(new IPEndPoint(Localhost, cRioPort));
+            CRio = new UdpClient(new IPEndPoint(Localhost, CRioPort));
             CRio.Client.ReceiveTimeout = 5000;
             Client.ResetThreshold();
         }
