@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace DRARIRA.Pattern
 {
@@ -38,9 +39,13 @@ namespace DRARIRA.Pattern
                         break;
                     }
                 }
+                // The lock is not fair: without a pause here this thread takes it again at once and
+                // a waiting Stop or SwitchFunctioningMode may wait for many patterns.
+                Thread.Sleep(1);
             }
             // Reached only after Stop, once the loop has exited.
             _fountainController.Shutdown();
+            _lightsController.Shutdown();
         }
 
         /// <summary>
