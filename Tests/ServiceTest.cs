@@ -8,7 +8,7 @@ using DRARIRA.Pattern.FountainConnection;
 namespace DRARIRA.Tests
 {
     /// <summary>
-    /// The Fountain Control Service started as mono-service starts it, a CPQClient as the Default
+    /// The Fountain Control Service started through its OnStart, as mono-service starts it, a CPQClient as the Default
     /// Pattern Service uses it, and a UDP socket on loopback in place of the cRIO.
     /// </summary>
     public abstract class ServiceTest : IDisposable
@@ -19,7 +19,7 @@ namespace DRARIRA.Tests
 
         private readonly StartedService _service = new StartedService();
         protected readonly CPQClient Client = new CPQClient();
-        protected UdpClient CRio;
+        protected readonly UdpClient CRio;
 
         protected ServiceTest()
         {
@@ -44,9 +44,9 @@ namespace DRARIRA.Tests
             return CRio.Receive(ref from);
         }
 
-        protected bool NothingReceived(int milliseconds = 1000)
+        protected bool NothingReceived()
         {
-            CRio.Client.ReceiveTimeout = milliseconds;
+            CRio.Client.ReceiveTimeout = 1000;
             try
             {
                 Receive();
@@ -62,7 +62,7 @@ namespace DRARIRA.Tests
             }
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
             Client.Close();
             _service.Halt();
