@@ -42,6 +42,14 @@ namespace DRARIRA.Tests
                 Thread.Sleep(1000);
                 Assert.Equal(1, smtp.ReceivedEmailCount);
                 Assert.Equal(2, Entries("exception occured while sending a packet"));
+
+                smtp.Stop();
+                CRio.Send(new byte[3], 3, new IPEndPoint(Localhost, LocalPort));
+                Thread.Sleep(500);
+                Client.SendValveCommand("OFF", L("*"), CommandPriority.patterns);
+                for (int i = 0; i < 50 && Entries("sending a status e-mail") == 0; i++)
+                    Thread.Sleep(100);
+                Assert.Equal(1, Entries("sending a status e-mail"));
             }
         }
     }

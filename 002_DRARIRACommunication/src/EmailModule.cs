@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Threading;
 using System.Net.Mail;
 
@@ -26,7 +27,19 @@ namespace DRARIRA.Communication
                 email.Subject = subject;
                 email.To.Add("status@fountain.example");
                 email.Body = message;
-                client.Send(email);
+                try
+                {
+                    client.Send(email);
+                }
+                catch (SmtpException ex)
+                {
+                    // Nothing waits for this thread, so a failed send is logged here rather than
+                    // thrown, which would end the whole process.
+                    new EventLogWriter("Fountain Control System").WriteToLog(EventLogEntryType.Error,
+                        "The following exception occured while sending a status e-mail:\n\n" + ex.ToString());
+                }
+                email.Dispose();
+                client.Dispose();
             }).Start();
         }
     }
