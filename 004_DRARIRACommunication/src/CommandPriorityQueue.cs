@@ -142,7 +142,7 @@ namespace DRARIRA.Communication
             if (cp == threshold)
             {
                 command = RemoveRestrictedValves(command, cp);
-                actuateCommand = ParseValveCommand(state, command);
+                actuateCommand = ParseValveCommand(state, command, cp);
                 _cRIO.SendPacket(actuateCommand);
                 return true;
             }
@@ -150,7 +150,7 @@ namespace DRARIRA.Communication
             return false;
         }
 
-        private byte[] ParseValveCommand(string state, List<string> command)
+        private byte[] ParseValveCommand(string state, List<string> command, CommandPriority cp)
         {
             byte[] valves = new byte[10];
             valves[0] = SouthEndMagicNumber;
@@ -198,6 +198,7 @@ namespace DRARIRA.Communication
                     _activeValves.Add("VC");
                     _activeValves.Add("HR");
                     _activeValves.Add("VR");
+                    RemoveRestrictedValves(_activeValves, cp);
                 }
 
                 foreach (string valve in _activeValves)
@@ -306,6 +307,7 @@ namespace DRARIRA.Communication
                     else 
                     {
                         string err = v + " is an invalid valve command and cannot be translated to a code the cRIO understands.";
+                        _activeValves.Remove(valve);
                         throw new System.ArgumentException(err);
                     }
                 }
@@ -368,8 +370,7 @@ namespace DRARIRA.Communication
                 lock (_monitor)
                 {
                     foreach (string valve in _restrictedValvesForKiosk)
-                        if (command.Contains(valve))
-                            command.Remove(valve);
+                        command.RemoveAll(c => c.ToUpper() == valve.ToUpper());
                 }
             }
             else if (cp == CommandPriority.patterns)
@@ -377,8 +378,7 @@ namespace DRARIRA.Communication
                 lock (_monitor)
                 {
                     foreach (string valve in _restrictedValvesForPatterns)
-                        if (command.Contains(valve))
-                            command.Remove(valve);
+                        command.RemoveAll(c => c.ToUpper() == valve.ToUpper());
                 }
             }
             else if (cp == CommandPriority.bollards)
@@ -386,8 +386,7 @@ namespace DRARIRA.Communication
                 lock (_monitor)
                 {
                     foreach (string valve in _restrcitedValvesForBollards)
-                        if (command.Contains(valve))
-                            command.Remove(valve);
+                        command.RemoveAll(c => c.ToUpper() == valve.ToUpper());
                 }
             }
 
@@ -467,6 +466,7 @@ namespace DRARIRA.Communication
                     else
                     {
                         string err = w + " is an invalid weir command and cannot be translated to a code the cRIO understands.";
+                        _activeWeirs.Remove(weir);
                         throw new System.ArgumentException(err);
                     }
                 }
@@ -572,6 +572,7 @@ namespace DRARIRA.Communication
                     else
                     {
                         string err = c + " is an invalid winter command and cannot be translated to a code the cRIO understands.";
+                        _activeWinterComponents.Remove(component);
                         throw new System.ArgumentException(err);
                     }
                 }
