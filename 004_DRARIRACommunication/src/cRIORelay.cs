@@ -114,12 +114,13 @@ namespace DRARIRA.Communication
             }
             catch (SocketException ex)
             {
+                // The error is logged and e-mailed, not thrown: this also runs on the receive callback's
+                // thread, where an exception would end the whole process.
                 ProcessSocketException(ex);
 
-                //An "Connection reset" exception happens when you send data to the UDP client and nothing is listening. Swallow it.
+                //An "Connection reset" exception happens when you send data to the UDP client and nothing is listening. Swallow it and listen again.
                 if (ex.SocketErrorCode == SocketError.ConnectionReset)
-                    return;
-                throw;
+                    BeginAsyncReceive();
             }
         }
 
@@ -207,11 +208,10 @@ namespace DRARIRA.Communication
 
             lock (_monitor)
             {
-                // The live arrays are added, not copies, so callers see later updates and can
-                // change the stored states outside the lock.
-                returnList.Add(_bollardsState);
-                returnList.Add(_pumpState);
-                returnList.Add(_environState);
+                // Copies are added, so callers see the states of one packet and cannot change them.
+                returnList.Add((bool[])_bollardsState.Clone());
+                returnList.Add((bool[])_pumpState.Clone());
+                returnList.Add((bool[])_environState.Clone());
             }
 
             return returnList;
