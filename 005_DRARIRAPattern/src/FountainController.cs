@@ -30,7 +30,6 @@ namespace DRARIRA.Pattern
             FileInfo[] patterns = dir.GetFiles("*.ptrn");
             foreach (FileInfo pattern in patterns)
             {
-                // The reader is not closed when parsing throws.
                 StreamReader sr = new StreamReader(pattern.OpenRead());
                 Pattern p = new Pattern();
                 while (sr.EndOfStream == false)
@@ -57,6 +56,7 @@ namespace DRARIRA.Pattern
                         {
                             string str = "Attempted to parse a bad pattern file: " + pattern.Name;
                             _eventLogWriter.WriteToLog(EventLogEntryType.Error, str);
+                            sr.Close();
                             // One bad line aborts the whole constructor, so no pattern file is
                             // loaded at all.
                             throw new InvalidDataException(str);
@@ -76,11 +76,18 @@ namespace DRARIRA.Pattern
         /// </summary>
         public void RunNextPattern()
         {
+            // With no pattern files there is nothing to play: wait a second, as the street-light logic
+            // does, so that the loop in PatternController does not spin.
+            if (_patterns.Count == 0)
+            {
+                Thread.Sleep(1000);
+                return;
+            }
             //Set the next pattern to run (index refers to the pattern in the pattern list)
             _patternIndex++;
             _patternIndex %= _patterns.Count;
             // Pattern 0 plays only after every other pattern, since the index is advanced before
-            // the first use; an empty list throws here on divide by zero.
+            // the first use.
             Pattern pattern = _patterns.ElementAt(_patternIndex);
             foreach (PatternUnit pu in pattern)
             {

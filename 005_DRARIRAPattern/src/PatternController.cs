@@ -22,8 +22,8 @@ namespace DRARIRA.Pattern
             {
                 lock (_monitor)
                 {
-                    // Runs a whole pattern while holding _monitor, so Stop and
-                    // SwitchFunctioningMode wait until that pattern ends.
+                    // Runs a whole pattern while holding _monitor, so SwitchFunctioningMode waits
+                    // until that pattern ends.
                     if (_isRunningFountain && !IsFountainOff())
                     {
                         _fountainController.RunNextPattern();
@@ -32,15 +32,14 @@ namespace DRARIRA.Pattern
                     {
                         _lightsController.RunNextPattern();
                     }
-                    // Checked only after a full pattern, so a stop request lets the current one
-                    // finish or break early first.
+                    // Checked only after a pattern, which a stop request cuts short first.
                     if (!_serviceIsRunning)
                     {
                         break;
                     }
                 }
                 // The lock is not fair: without a pause here this thread takes it again at once and
-                // a waiting Stop or SwitchFunctioningMode may wait for many patterns.
+                // a waiting SwitchFunctioningMode may wait for many patterns.
                 Thread.Sleep(1);
             }
             // Reached only after Stop, once the loop has exited.
@@ -62,11 +61,10 @@ namespace DRARIRA.Pattern
 
         public void Stop()
         {
-            lock (_monitor)
-            {
-                _serviceIsRunning = false;
-                _fountainController.Stop();
-            }
+            // Not under _monitor, which StartPattern holds for a whole pattern: the pattern that is
+            // playing is cut short, and the loop ends after it.
+            _serviceIsRunning = false;
+            _fountainController.Stop();
         }
 
         private bool IsFountainOff()
