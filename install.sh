@@ -10,4 +10,4 @@ grep -q 'fountain-controller.example' /etc/hosts ||
     echo '127.0.0.1 fountain-controller.example mail.example' >> /etc/hosts
 # The Default Pattern Service reads its patterns from Program Files, which is "" under Mono (MONO_IOMAP=all).
 mkdir -p "/Brareto Fountain Control Group/Fountain Control Service/Fountain Patterns"
-cp "$(dirname "$0")/005_DRARIRAPattern/Fountain Patterns/"*.ptrn "/Brareto Fountain Control Group/Fountain Control Service/Fountain Patterns/"
+cp "$(dirname "$0")/DRARIRA.Pattern/Fountain Patterns/"*.ptrn "/Brareto Fountain Control Group/Fountain Control Service/Fountain Patterns/"
