@@ -121,7 +121,7 @@ namespace DRARIRA.Communication
 
         private static List<string> _restrictedValvesForPatterns = new List<string>();
         private static List<string> _restrictedValvesForKiosk = new List<string>();
-        private static List<string> _restrcitedValvesForBollards = new List<string>();
+        private static List<string> _restrictedValvesForBollards = new List<string>();
         private static List<string> _activeValves = new List<string>();
 
         private static List<string> _activeWeirs = new List<string>();
@@ -336,8 +336,8 @@ namespace DRARIRA.Communication
         {
             lock (_monitor)
                 foreach (string valve in valveList)
-                    if (!_restrcitedValvesForBollards.Contains(valve))
-                        _restrcitedValvesForBollards.Add(valve);
+                    if (!_restrictedValvesForBollards.Contains(valve))
+                        _restrictedValvesForBollards.Add(valve);
         }
 
 
@@ -345,7 +345,7 @@ namespace DRARIRA.Communication
         {
             lock (_monitor)
                 foreach (string valve in valveList)
-                    _restrcitedValvesForBollards.Remove(valve);
+                    _restrictedValvesForBollards.Remove(valve);
         }
 
         public void RemoveRestrictedKioskValves(List<string> valveList)
@@ -385,7 +385,7 @@ namespace DRARIRA.Communication
             {
                 lock (_monitor)
                 {
-                    foreach (string valve in _restrcitedValvesForBollards)
+                    foreach (string valve in _restrictedValvesForBollards)
                         command.RemoveAll(c => c.ToUpper() == valve.ToUpper());
                 }
             }

@@ -10,7 +10,7 @@ namespace DRARIRA.Communication
     {
         private const int EndPointDefaultPort = 30096;
         private const int LocalDefaultPort = 5151;
-        private const string DefaultCRRIOAddress = "fountain-controller.example";
+        private const string DefaultCRIOAddress = "fountain-controller.example";
 
         private static UdpClient _udpClient;
 
@@ -34,7 +34,7 @@ namespace DRARIRA.Communication
         {
             try
             {
-                IPHostEntry hostEntry = Dns.GetHostEntry(DefaultCRRIOAddress);
+                IPHostEntry hostEntry = Dns.GetHostEntry(DefaultCRIOAddress);
                 // Only the first resolved address is used, and only replies from that address are
                 // accepted.
                 SetCRIOAddress(hostEntry.AddressList[0], LocalDefaultPort, EndPointDefaultPort);
