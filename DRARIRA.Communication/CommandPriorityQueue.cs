@@ -413,7 +413,7 @@ namespace DRARIRA.Communication
 
         private byte[] ParseWeirCommand(string state, List<string> command)
         {
-            byte[] weirs = new byte[2];
+            byte[] weirs = new byte[PacketSizeConstants.Weirs];
             weirs[0] = WeirMagicNumber;
 
             state = state.ToUpper();
@@ -448,7 +448,7 @@ namespace DRARIRA.Communication
                 else if (_activeWeirs.Contains("*") && state == "ON")
                 {
                     _activeWeirs.Clear();
-                    for(int i = 1; i <= 3; ++i)
+                    for(int i = 1; i <= FountainConstants.WeirCount; ++i)
                         _activeWeirs.Add("W" + i);
                 }
 
@@ -528,7 +528,7 @@ namespace DRARIRA.Communication
                 else if (_activeWinterComponents.Contains("*") && state == "ON")
                 {
                     _activeWinterComponents.Clear();
-                    for (int i = 1; i <= 14; ++i)
+                    for (int i = 1; i <= FountainConstants.LightCount; ++i)
                         _activeWinterComponents.Add("L" + i);
                 }
 
@@ -656,12 +656,12 @@ namespace DRARIRA.Communication
 
             bool[] bollardStates = cRIOStates[0];
             
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < FountainConstants.BollardCount; ++i)
                 resources.Add("Bollard " + i, bollardStates[i]);
 
             bool[] pumpStates = cRIOStates[1];
 
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < FountainConstants.PumpCount; ++i)
                 resources.Add("Pump " + i, pumpStates[i]);
 
             bool[] reportedEnvironStates = cRIOStates[2];

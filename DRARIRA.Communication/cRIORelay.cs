@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Diagnostics;
+using DRARIRA.GlobalComponents;
 
 namespace DRARIRA.Communication
 {
@@ -17,9 +18,9 @@ namespace DRARIRA.Communication
         private bool _udpClientLastPacketOK;
         private IPEndPoint _udpCRioEndpoint;
 
-        private readonly bool[] _bollardsState = new bool[5];
-        private readonly bool[] _pumpState = new bool[4];
-        private readonly bool[] _environState = new bool[4];
+        private readonly bool[] _bollardsState = new bool[FountainConstants.BollardCount];
+        private readonly bool[] _pumpState = new bool[FountainConstants.PumpCount];
+        private readonly bool[] _environState = new bool[FountainConstants.ReportedEnvironmentalStates];
 
         private readonly object _monitor = new object();
 
@@ -165,14 +166,14 @@ namespace DRARIRA.Communication
             {
                 // The status packet is exactly three bytes: bollards, pumps, then environment
                 // sensors. Any other length leaves the last known states unchanged.
-                if (packet.Length != 3)
+                if (packet.Length != PacketSizeConstants.CRioStatus)
                     _eventLogWriter.WriteToLog(EventLogEntryType.Warning,
                         "UDP packet received of size " + packet.Length + " rather than the expected size. The packet is being ignored");
                 else
                 {
                     lock (_monitor)
                     {
-                        for (int i = 0; i < 5; i++)
+                        for (int i = 0; i < FountainConstants.BollardCount; i++)
                         {
                             // Bit i of byte 0 is bollard i, low bit first; a first byte of 0x05
                             // sets bollards 0 and 2 on. Bits 5 to 7 are not read.
@@ -180,13 +181,13 @@ namespace DRARIRA.Communication
                             _bollardsState[i] = bollardState;
                         }
 
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < FountainConstants.PumpCount; i++)
                         {
                             bool pumpState = ((packet[1] & (1 << i)) != 0);
                             _pumpState[i] = pumpState;
                         }
 
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < FountainConstants.ReportedEnvironmentalStates; i++)
                         {
                             bool environState = ((packet[2] & (1 << i)) != 0);
                             _environState[i] = environState;

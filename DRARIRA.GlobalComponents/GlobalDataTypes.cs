@@ -20,15 +20,11 @@ namespace DRARIRA.GlobalComponents
         NorthDisable, SouthDisable, SidewalkOK, ManholeClosed
     }
 
-    /// <summary>
-    /// Array lengths repeat PumpCount, BollardCount and ReportedEnvironmentalStates literally, so
-    /// they must be edited together with those constants.
-    /// </summary>
     public class cRIOState
     {
-        public bool[] PumpStates = new bool[4];
-        public bool[] BollardStates = new bool[5];
-        public bool[] ReportedEnvironStates = new bool[4];
+        public bool[] PumpStates = new bool[FountainConstants.PumpCount];
+        public bool[] BollardStates = new bool[FountainConstants.BollardCount];
+        public bool[] ReportedEnvironStates = new bool[FountainConstants.ReportedEnvironmentalStates];
     }
 
     public class Resources : Dictionary<string, bool>
