@@ -112,7 +112,7 @@ namespace DRARIRA.Communication
             }
         }
 
-        public void SetCRIOAddress(System.Net.IPAddress address, int localPort, int endPointPort)
+        public void SetCRIOAddress(IPAddress address, int localPort, int endPointPort)
         {
             lock (_monitor)
                 if (_cRIO == null)
@@ -132,7 +132,6 @@ namespace DRARIRA.Communication
         {
             UpdateThreshold(cp); //if cp < threshold, threshold = cp, then cp <= threshold
             CommandPriority threshold;
-            byte[] actuateCommand;
 
             lock (_monitor) 
             {
@@ -142,8 +141,7 @@ namespace DRARIRA.Communication
             if (cp == threshold)
             {
                 command = RemoveRestrictedValves(command, cp);
-                actuateCommand = ParseValveCommand(state, command, cp);
-                _cRIO.SendPacket(actuateCommand);
+                _cRIO.SendPacket(ParseValveCommand(state, command, cp));
                 return true;
             }
 
@@ -396,15 +394,13 @@ namespace DRARIRA.Communication
         {
             UpdateThreshold(cp);
             CommandPriority threshold;
-            byte[] actuateCommand;
             
             lock (_monitor)
                 threshold = _threshold;
             
             if (cp == threshold) //if cp < threshold, threshold = cp, then cp <= threshold
             {
-                actuateCommand = ParseWeirCommand(state, command);
-                _cRIO.SendPacket(actuateCommand);
+                _cRIO.SendPacket(ParseWeirCommand(state, command));
                 return true;
             }
 
@@ -479,14 +475,12 @@ namespace DRARIRA.Communication
         {
             UpdateThreshold(cp);
             CommandPriority threshold;
-            byte[] actuateCommand;
 
             lock (_monitor)
                 threshold = _threshold;
             if (cp == threshold) //if cp < threshold, threshold = cp, then cp <= threshold
             {
-                actuateCommand = ParseWinterCommand(state, command);
-                _cRIO.SendPacket(actuateCommand);
+                _cRIO.SendPacket(ParseWinterCommand(state, command));
                 return true;
             }
 

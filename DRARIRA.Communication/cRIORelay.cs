@@ -177,20 +177,17 @@ namespace DRARIRA.Communication
                         {
                             // Bit i of byte 0 is bollard i, low bit first; a first byte of 0x05
                             // sets bollards 0 and 2 on. Bits 5 to 7 are not read.
-                            bool bollardState = ((packet[0] & (1 << i)) != 0);
-                            _bollardsState[i] = bollardState;
+                            _bollardsState[i] = (packet[0] & (1 << i)) != 0;
                         }
 
                         for (int i = 0; i < FountainConstants.PumpCount; i++)
                         {
-                            bool pumpState = ((packet[1] & (1 << i)) != 0);
-                            _pumpState[i] = pumpState;
+                            _pumpState[i] = (packet[1] & (1 << i)) != 0;
                         }
 
                         for (int i = 0; i < FountainConstants.ReportedEnvironmentalStates; i++)
                         {
-                            bool environState = ((packet[2] & (1 << i)) != 0);
-                            _environState[i] = environState;
+                            _environState[i] = (packet[2] & (1 << i)) != 0;
                         }
                     }
                 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DRARIRA.GlobalComponents;
 
 namespace DRARIRA.GlobalComponents
 {

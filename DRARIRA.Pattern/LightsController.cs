@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using DRARIRA.Communication;
 using DRARIRA.Pattern.FountainConnection;
 
 namespace DRARIRA.Pattern
